@@ -1,0 +1,23 @@
+namespace Rss14Decoding
+{
+	/// <summary>
+	/// Plain integer point with a text form like "(3,4)".
+	/// </summary>
+	internal class GridPoint
+	{
+		internal int X5;
+
+		internal int Y;
+
+		internal GridPoint(int x, int y)
+		{
+			this.X5 = x;
+			this.Y = y;
+		}
+
+		internal string FormatPoint()
+		{
+			return "(" + this.X5 + ',' + this.Y + ")";
+		}
+	}
+}
