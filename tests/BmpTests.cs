@@ -86,6 +86,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LzwEncodesEachOneByteRowOnce()
+		{
+			BmpCodec.ImageWriter writer = new BmpCodec.ImageWriter();
+			BmpDecoding.BmpDecoder.Decode(writer, new ai.ByteReader(new MemoryStream(BmpTests.Bmp(8, false, false, 1))));
+			MemoryStream output = new MemoryStream();
+			Assert.Equal(0, App.Imaging.Tiff.LzwCodec.EncodeImage(new ai.ByteReader(output), 0, 0, 5, 0, writer, App.Imaging.Tiff.LzwCodec.CreateDictionary()));
+			// 9-bit codes: clear, the rows 0, 31, 62, 93 and 124, end of information.
+			Assert.Equal(new byte[] { 128, 0, 3, 227, 226, 233, 242, 2 }, output.ToArray());
+		}
+
+		[Fact]
 		public void ABmpWithoutWidthGivesNoBarcodes()
 		{
 			string file = Path.GetTempFileName();

@@ -178,7 +178,7 @@ namespace Rss14Decoding
 					code = this.jj(runs, offset, 4, 7, 0, 9, false);
 					if (code < 0 || code >= 10)
 					{
-						break;
+						return;
 					}
 					this.digits.Add(code);
 					offset += 4;
@@ -189,7 +189,7 @@ namespace Rss14Decoding
 					code = this.jj(runs, offset, 5, 5, 30, 30, false);
 					if (code != 30)
 					{
-						break;
+						return;
 					}
 					offset += 5;
 					position = 7;
@@ -203,7 +203,7 @@ namespace Rss14Decoding
 					code = this.jj(runs, offset, 4, 7, 0, 9, false);
 					if (code < 0 || code >= 10)
 					{
-						break;
+						return;
 					}
 					this.digits.Add(code);
 					offset += 4;

@@ -97,6 +97,18 @@ namespace App.Imaging.Tiff
 				return -9;
 			}
 			short prefix = (short)(line[column++] & 255);
+			// A one-byte row is used up by the first code, so the next row comes in before the loop
+			// reads on; such rows are at most 8 bits a pixel and need no byte swap.
+			if (column >= rowBytes && ++row < rowCount + firstRow)
+			{
+				result = image.awt(rowBuffer, row, stride);
+				if (result < 0)
+				{
+					return result;
+				}
+				Array.Copy(rowBuffer, sourceOffset, line, 0, rowBytes);
+				column = 0;
+			}
 			while (row < rowCount + firstRow)
 			{
 				short current = (short)(line[column++] & 255);
