@@ -59,7 +59,7 @@ namespace App.Imaging.Tiff
 			byte[] line = new byte[stride * 6];
 			byte[] rowBuffer = new byte[stride * 6];
 			byte[] codeBuffer = new byte[2100];
-			Rss14Decoding.R.atc(codeBuffer, 0, 2000);
+			Array.Clear(codeBuffer, 0, 2000);
 			int row = firstRow;
 			int column = 0;
 			int result = image.awt(rowBuffer, row, stride);
