@@ -6,26 +6,26 @@ namespace BmpCodec
 	/// </summary>
 	internal class BmpHeader
 	{
-		internal uint l;
+		internal uint HeaderSize;
 
-		internal uint L;
+		internal uint Width;
 
-		internal uint m;
+		internal uint Height;
 
-		internal ushort auk;
+		internal ushort Planes;
 
-		internal ushort aul;
+		internal ushort BitsPerPixel;
 
-		internal uint M;
+		internal uint Compression;
 
-		internal uint n;
+		internal uint ImageSize;
 
-		internal uint N;
+		internal uint XPixelsPerMeter;
 
-		internal uint o;
+		internal uint YPixelsPerMeter;
 
-		internal uint O;
+		internal uint ColorsUsed;
 
-		internal uint p;
+		internal uint ColorsImportant;
 	}
 }

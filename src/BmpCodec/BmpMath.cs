@@ -5,7 +5,7 @@ namespace BmpCodec
 		/// <summary>
 		/// Row bytes padded to four, e.g. width 10 at 24 bits gives (240+31)/32*4 = 32.
 		/// </summary>
-		internal static int aey(int width, int bits)
+		internal static int GetRowSize(int width, int bits)
 		{
 			return (int)(((long)width * bits + 31L) / 32L * 4L);
 		}
@@ -13,15 +13,15 @@ namespace BmpCodec
 		/// <summary>
 		/// Entry i of the 16-bit table holds the 5-bit channel value i widened to 8 bits.
 		/// </summary>
-		internal static void aez(BmpImage image)
+		internal static void Fill16BitColorTable(BmpImage image)
 		{
 			for (int i = 0; i < image.ColorTable.Length; i++)
 			{
 				int level = i & 31;
 				byte value = (byte)(level << 3 | level >> 2);
-				image.ColorTable[i].aol = value;
-				image.ColorTable[i].aok = value;
-				image.ColorTable[i].aoj = value;
+				image.ColorTable[i].Blue = value;
+				image.ColorTable[i].Green = value;
+				image.ColorTable[i].Red = value;
 			}
 		}
 	}

@@ -5,12 +5,12 @@ namespace BmpCodec
 	/// </summary>
 	internal class ColorEntry
 	{
-		internal byte aol;
+		internal byte Blue;
 
-		internal byte aok;
+		internal byte Green;
 
-		internal byte aoj;
+		internal byte Red;
 
-		internal byte aoi;
+		internal byte Reserved;
 	}
 }

@@ -16,13 +16,13 @@ namespace BmpCodec
 			get { return this.image.ColorTable; }
 		}
 
-		internal void awr(BmpImage image)
+		internal void SetImage(BmpImage image)
 		{
 			this.image = image;
-			this.rows = new byte[image.Header.m][];
+			this.rows = new byte[image.Header.Height][];
 		}
 
-		internal void aws(byte[] row, int index, int length)
+		internal void WriteRow(byte[] row, int index, int length)
 		{
 			this.rows[index] = new byte[length];
 			Array.Copy(row, this.rows[index], length);
@@ -31,7 +31,7 @@ namespace BmpCodec
 		/// <summary>
 		/// Copies a stored row out and returns its length, or -1 when there is no such row.
 		/// </summary>
-		internal int awt(byte[] row, int index, int length)
+		internal int ReadRow(byte[] row, int index, int length)
 		{
 			if (index < 0 || index >= this.rows.Length || this.rows[index] == null)
 			{
@@ -42,7 +42,7 @@ namespace BmpCodec
 			return count;
 		}
 
-		internal BmpHeader awn()
+		internal BmpHeader GetHeader()
 		{
 			return this.image.Header;
 		}

@@ -16,56 +16,56 @@ namespace BmpDecoding
 			// A negative height in the info header means rows are stored top-down rather than the
 			// usual bottom-up order.
 			bool startdown = false;
-			reader.aet(0L);
+			reader.Seek(0L);
 			ImageInfo fileInfo = new ImageInfo();
-			fileInfo.awb = reader.bvv();
-			fileInfo.awc = reader.bvz(false);
-			fileInfo.awd = reader.aet(false);
-			fileInfo.awe = reader.aet(false);
-			fileInfo.awf = reader.bvz(false);
+			fileInfo.Signature = reader.ReadSignature();
+			fileInfo.FileSize = reader.ReadUInt32(false);
+			fileInfo.Reserved1 = reader.ReadUInt16(false);
+			fileInfo.Reserved2 = reader.ReadUInt16(false);
+			fileInfo.PixelOffset = reader.ReadUInt32(false);
 			BmpCodec.BmpImage bmpfileheader = new BmpCodec.BmpImage();
 			bmpfileheader.Header = new BmpCodec.BmpHeader();
-			bmpfileheader.Header.l = reader.bvz(false);
-			int bmpheaderLen = (int)bmpfileheader.Header.l;
+			bmpfileheader.Header.HeaderSize = reader.ReadUInt32(false);
+			int bmpheaderLen = (int)bmpfileheader.Header.HeaderSize;
 			// A 12-byte header is the old core layout with 16-bit fields; it is widened into the
 			// 40-byte form so later code sees one shape.
-			if (bmpfileheader.Header.l == 12)
+			if (bmpfileheader.Header.HeaderSize == 12)
 			{
-				bmpfileheader.Header.L = reader.aet(false);
-				bmpfileheader.Header.m = reader.aet(false);
-				bmpfileheader.Header.auk = reader.aet(false);
-				bmpfileheader.Header.aul = reader.aet(false);
-				bmpfileheader.Header.l = 40u;
-				bmpfileheader.Header.M = 0u;
+				bmpfileheader.Header.Width = reader.ReadUInt16(false);
+				bmpfileheader.Header.Height = reader.ReadUInt16(false);
+				bmpfileheader.Header.Planes = reader.ReadUInt16(false);
+				bmpfileheader.Header.BitsPerPixel = reader.ReadUInt16(false);
+				bmpfileheader.Header.HeaderSize = 40u;
+				bmpfileheader.Header.Compression = 0u;
 				// Image size is derived as padded row size times height, since the core header
 				// carries no size field.
-				bmpfileheader.Header.n = (uint)(BmpCodec.BmpMath.aey((int)bmpfileheader.Header.L, (int)bmpfileheader.Header.aul) * (long)bmpfileheader.Header.m);
-				bmpfileheader.Header.N = 0u;
-				bmpfileheader.Header.o = 0u;
-				bmpfileheader.Header.O = 0u;
-				bmpfileheader.Header.p = 0u;
+				bmpfileheader.Header.ImageSize = (uint)(BmpCodec.BmpMath.GetRowSize((int)bmpfileheader.Header.Width, (int)bmpfileheader.Header.BitsPerPixel) * (long)bmpfileheader.Header.Height);
+				bmpfileheader.Header.XPixelsPerMeter = 0u;
+				bmpfileheader.Header.YPixelsPerMeter = 0u;
+				bmpfileheader.Header.ColorsUsed = 0u;
+				bmpfileheader.Header.ColorsImportant = 0u;
 			}
 			else
 			{
-				bmpfileheader.Header.L = reader.bvz(false);
-				int height = reader.bwa(false);
+				bmpfileheader.Header.Width = reader.ReadUInt32(false);
+				int height = reader.ReadInt32(false);
 				if (height < 0)
 				{
-					bmpfileheader.Header.m = (uint)(-height);
+					bmpfileheader.Header.Height = (uint)(-height);
 					startdown = true;
 				}
 				else
 				{
-					bmpfileheader.Header.m = (uint)height;
+					bmpfileheader.Header.Height = (uint)height;
 				}
-				bmpfileheader.Header.auk = reader.aet(false);
-				bmpfileheader.Header.aul = reader.aet(false);
-				bmpfileheader.Header.M = reader.bvz(false);
-				bmpfileheader.Header.n = reader.bvz(false);
-				bmpfileheader.Header.N = reader.bvz(false);
-				bmpfileheader.Header.o = reader.bvz(false);
-				bmpfileheader.Header.O = reader.bvz(false);
-				bmpfileheader.Header.p = reader.bvz(false);
+				bmpfileheader.Header.Planes = reader.ReadUInt16(false);
+				bmpfileheader.Header.BitsPerPixel = reader.ReadUInt16(false);
+				bmpfileheader.Header.Compression = reader.ReadUInt32(false);
+				bmpfileheader.Header.ImageSize = reader.ReadUInt32(false);
+				bmpfileheader.Header.XPixelsPerMeter = reader.ReadUInt32(false);
+				bmpfileheader.Header.YPixelsPerMeter = reader.ReadUInt32(false);
+				bmpfileheader.Header.ColorsUsed = reader.ReadUInt32(false);
+				bmpfileheader.Header.ColorsImportant = reader.ReadUInt32(false);
 			}
 			// Checked before any allocation so a bogus width or bit depth cannot size the row
 			// buffer.
@@ -75,11 +75,11 @@ namespace BmpDecoding
 			}
 			// The palette starts right after the 14-byte file header plus the declared info header
 			// length, whatever that length was.
-			reader.aet((long)(14 + bmpheaderLen));
-			if (bmpfileheader.Header.aul <= 8)
+			reader.Seek((long)(14 + bmpheaderLen));
+			if (bmpfileheader.Header.BitsPerPixel <= 8)
 			{
 				// Depths up to 8 get 2^bits entries, e.g. 8 bits gives 256 and 1 bit gives 2.
-				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[1 << (int)bmpfileheader.Header.aul];
+				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[1 << (int)bmpfileheader.Header.BitsPerPixel];
 				for (int i = 0; i < bmpfileheader.ColorTable.Length; i++)
 				{
 					bmpfileheader.ColorTable[i] = new BmpCodec.ColorEntry();
@@ -89,44 +89,44 @@ namespace BmpDecoding
 				{
 					for (int j = 0; j < bmpfileheader.ColorTable.Length; j++)
 					{
-						bmpfileheader.ColorTable[j].aol = reader.aet();
-						bmpfileheader.ColorTable[j].aok = reader.aet();
-						bmpfileheader.ColorTable[j].aoj = reader.aet();
+						bmpfileheader.ColorTable[j].Blue = reader.ReadByte();
+						bmpfileheader.ColorTable[j].Green = reader.ReadByte();
+						bmpfileheader.ColorTable[j].Red = reader.ReadByte();
 					}
 				}
 				else
 				{
 					for (int k = 0; k < bmpfileheader.ColorTable.Length; k++)
 					{
-						bmpfileheader.ColorTable[k].aol = reader.aet();
-						bmpfileheader.ColorTable[k].aok = reader.aet();
-						bmpfileheader.ColorTable[k].aoj = reader.aet();
-						bmpfileheader.ColorTable[k].aoi = reader.aet();
+						bmpfileheader.ColorTable[k].Blue = reader.ReadByte();
+						bmpfileheader.ColorTable[k].Green = reader.ReadByte();
+						bmpfileheader.ColorTable[k].Red = reader.ReadByte();
+						bmpfileheader.ColorTable[k].Reserved = reader.ReadByte();
 					}
 				}
 			}
-			else if ((int)bmpfileheader.Header.aul == 16)
+			else if ((int)bmpfileheader.Header.BitsPerPixel == 16)
 			{
 				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[256];
 				for (int l = 0; l < bmpfileheader.ColorTable.Length; l++)
 				{
 					bmpfileheader.ColorTable[l] = new BmpCodec.ColorEntry();
 				}
-				BmpCodec.BmpMath.aez(bmpfileheader);
+				BmpCodec.BmpMath.Fill16BitColorTable(bmpfileheader);
 			}
 			// Jumps to the pixel-data offset from the file header, skipping any gap after the
 			// palette.
-			reader.aet((long)fileInfo.awf);
-			writer.awr(bmpfileheader);
+			reader.Seek((long)fileInfo.PixelOffset);
+			writer.SetImage(bmpfileheader);
 			BmpDecoder.ReadRows(bmpfileheader, reader, writer, startdown);
 			return 0;
 		}
 
 		private static bool HasValidDimensions(BmpCodec.BmpHeader header)
 		{
-			long width = (long)header.L;
-			long height = (long)header.m;
-			long bits = (long)header.aul;
+			long width = (long)header.Width;
+			long height = (long)header.Height;
+			long bits = (long)header.BitsPerPixel;
 			// Width must be positive; both sizes must fit an int because they are later cast to
 			// int.
 			if (width <= 0L || width > int.MaxValue || height > int.MaxValue)
@@ -139,12 +139,12 @@ namespace BmpDecoding
 			{
 				return false;
 			}
-			return BmpCodec.BmpMath.aey((int)header.L, (int)header.aul) > 0;
+			return BmpCodec.BmpMath.GetRowSize((int)header.Width, (int)header.BitsPerPixel) > 0;
 		}
 
 		private static int ReadRows(BmpCodec.BmpImage image, ai.ByteReader reader, BmpCodec.ImageWriter writer, bool topDown)
 		{
-			int rowSize = BmpCodec.BmpMath.aey((int)image.Header.L, (int)image.Header.aul);
+			int rowSize = BmpCodec.BmpMath.GetRowSize((int)image.Header.Width, (int)image.Header.BitsPerPixel);
 			if (rowSize <= 0)
 			{
 				return -1;
@@ -154,18 +154,18 @@ namespace BmpDecoding
 			// last row backwards.
 			if (topDown)
 			{
-				for (int i = 0; i < (long)image.Header.m; i++)
+				for (int i = 0; i < (long)image.Header.Height; i++)
 				{
-					reader.aew(row, 0, row.Length);
-					writer.aws(row, i, row.Length);
+					reader.Read(row, 0, row.Length);
+					writer.WriteRow(row, i, row.Length);
 				}
 			}
 			else
 			{
-				for (int rowIndex = (int)(image.Header.m - 1); rowIndex >= 0; rowIndex--)
+				for (int rowIndex = (int)(image.Header.Height - 1); rowIndex >= 0; rowIndex--)
 				{
-					reader.aew(row, 0, row.Length);
-					writer.aws(row, rowIndex, row.Length);
+					reader.Read(row, 0, row.Length);
+					writer.WriteRow(row, rowIndex, row.Length);
 				}
 			}
 			return 0;

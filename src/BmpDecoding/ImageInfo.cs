@@ -6,14 +6,14 @@ namespace BmpDecoding
 	/// </summary>
 	internal class ImageInfo
 	{
-		internal ushort awb;
+		internal ushort Signature;
 
-		internal uint awc;
+		internal uint FileSize;
 
-		internal ushort awd;
+		internal ushort Reserved1;
 
-		internal ushort awe;
+		internal ushort Reserved2;
 
-		internal uint awf;
+		internal uint PixelOffset;
 	}
 }

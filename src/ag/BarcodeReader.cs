@@ -104,13 +104,13 @@ namespace ag
 			using (FileStream stream = File.OpenRead(file))
 			{
 				ai.ByteReader reader = new ai.ByteReader(stream);
-				if (reader.bvv() == 16973)
+				if (reader.ReadSignature() == 16973)
 				{
 					BmpCodec.ImageWriter writer = new BmpCodec.ImageWriter();
 					if (BmpDecoding.BmpDecoder.Decode(writer, reader) == 0)
 					{
-						BmpCodec.BmpHeader header = writer.awn();
-						BarcodeReader.ScanPage(BarcodeReader.ToGrey(writer), (int)header.L, (int)header.m, type, options, found);
+						BmpCodec.BmpHeader header = writer.GetHeader();
+						BarcodeReader.ScanPage(BarcodeReader.ToGrey(writer), (int)header.Width, (int)header.Height, type, options, found);
 					}
 					return found.ToArray();
 				}
@@ -145,15 +145,15 @@ namespace ag
 		/// </summary>
 		internal static byte[] ToGrey(BmpCodec.ImageWriter writer)
 		{
-			BmpCodec.BmpHeader header = writer.awn();
-			int width = (int)header.L;
-			int bits = header.aul;
-			byte[] row = new byte[BmpCodec.BmpMath.aey(width, bits)];
-			byte[] grey = new byte[width * (int)header.m];
+			BmpCodec.BmpHeader header = writer.GetHeader();
+			int width = (int)header.Width;
+			int bits = header.BitsPerPixel;
+			byte[] row = new byte[BmpCodec.BmpMath.GetRowSize(width, bits)];
+			byte[] grey = new byte[width * (int)header.Height];
 			BmpCodec.ColorEntry[] table = writer.ColorTable;
-			for (int y = 0; y < header.m; y++)
+			for (int y = 0; y < header.Height; y++)
 			{
-				writer.awt(row, y, row.Length);
+				writer.ReadRow(row, y, row.Length);
 				for (int x = 0; x < width; x++)
 				{
 					int at = x * bits / 8;
@@ -161,16 +161,16 @@ namespace ag
 					if (bits <= 8)
 					{
 						BmpCodec.ColorEntry entry = table[row[at] >> 8 - bits - x * bits % 8 & (1 << bits) - 1];
-						red = entry.aoj;
-						green = entry.aok;
-						blue = entry.aol;
+						red = entry.Red;
+						green = entry.Green;
+						blue = entry.Blue;
 					}
 					else if (bits == 16)
 					{
 						int pixel = row[at] | row[at + 1] << 8;
-						red = table[pixel >> 10 & 31].aoj;
-						green = table[pixel >> 5 & 31].aok;
-						blue = table[pixel & 31].aol;
+						red = table[pixel >> 10 & 31].Red;
+						green = table[pixel >> 5 & 31].Green;
+						blue = table[pixel & 31].Blue;
 					}
 					else
 					{

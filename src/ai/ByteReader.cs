@@ -14,12 +14,12 @@ namespace ai
 			this.stream = stream;
 		}
 
-		internal void aet(long position)
+		internal void Seek(long position)
 		{
 			this.stream.Position = position;
 		}
 
-		internal byte aet()
+		internal byte ReadByte()
 		{
 			return (byte)this.stream.ReadByte();
 		}
@@ -27,22 +27,22 @@ namespace ai
 		/// <summary>
 		/// Two bytes, the first one high, so "BM" reads 16973.
 		/// </summary>
-		internal ushort bvv()
+		internal ushort ReadSignature()
 		{
 			return (ushort)this.ReadNumber(2, true);
 		}
 
-		internal ushort aet(bool bigEndian)
+		internal ushort ReadUInt16(bool bigEndian)
 		{
 			return (ushort)this.ReadNumber(2, bigEndian);
 		}
 
-		internal uint bvz(bool bigEndian)
+		internal uint ReadUInt32(bool bigEndian)
 		{
 			return this.ReadNumber(4, bigEndian);
 		}
 
-		internal int bwa(bool bigEndian)
+		internal int ReadInt32(bool bigEndian)
 		{
 			return (int)this.ReadNumber(4, bigEndian);
 		}
@@ -52,7 +52,7 @@ namespace ai
 			uint value = 0u;
 			for (int i = 0; i < count; i++)
 			{
-				uint next = this.aet();
+				uint next = this.ReadByte();
 				value = bigEndian ? (value << 8 | next) : (value | next << 8 * i);
 			}
 			return value;
@@ -61,7 +61,7 @@ namespace ai
 		/// <summary>
 		/// Returns how many bytes were read, fewer only at the end of the stream.
 		/// </summary>
-		internal int aew(byte[] buffer, int offset, int count)
+		internal int Read(byte[] buffer, int offset, int count)
 		{
 			int total = 0;
 			int read;
@@ -72,7 +72,7 @@ namespace ai
 			return total;
 		}
 
-		internal int aex(byte[] buffer, int offset, int count)
+		internal int Write(byte[] buffer, int offset, int count)
 		{
 			this.stream.Write(buffer, offset, count);
 			return count;

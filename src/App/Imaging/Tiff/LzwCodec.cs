@@ -21,36 +21,36 @@ namespace App.Imaging.Tiff
 		/// </summary>
 		internal static int EncodeImage(ai.ByteReader output, int sourceOffset, int position, int rowCount, int firstRow, BmpCodec.ImageWriter image, a[] dictionary)
 		{
-			BmpCodec.BmpHeader header = image.awn();
+			BmpCodec.BmpHeader header = image.GetHeader();
 			LzwState state = new LzwState();
 			LzwCodec.ResetDictionary(dictionary);
-			int stride = BmpCodec.BmpMath.aey((int)header.L, (int)header.aul);
+			int stride = BmpCodec.BmpMath.GetRowSize((int)header.Width, (int)header.BitsPerPixel);
 			int index = position;
 			int rowBytes = 0;
 			// Unpadded row byte counts, e.g. width 10 at 4 bits gives 5 bytes.
-			if (header.aul == 1)
+			if (header.BitsPerPixel == 1)
 			{
-				rowBytes = (int)(header.L + 7u) / 8;
+				rowBytes = (int)(header.Width + 7u) / 8;
 			}
-			else if (header.aul == 4)
+			else if (header.BitsPerPixel == 4)
 			{
-				rowBytes = (int)(header.L + 1u) / 2;
+				rowBytes = (int)(header.Width + 1u) / 2;
 			}
-			else if (header.aul == 8)
+			else if (header.BitsPerPixel == 8)
 			{
-				rowBytes = (int)header.L;
+				rowBytes = (int)header.Width;
 			}
-			else if (header.aul == 16)
+			else if (header.BitsPerPixel == 16)
 			{
-				rowBytes = (int)header.L * 2;
+				rowBytes = (int)header.Width * 2;
 			}
-			else if (header.aul == 24)
+			else if (header.BitsPerPixel == 24)
 			{
-				rowBytes = (int)header.L * 3;
+				rowBytes = (int)header.Width * 3;
 			}
-			else if (header.aul == 32)
+			else if (header.BitsPerPixel == 32)
 			{
-				rowBytes = (int)header.L * 4;
+				rowBytes = (int)header.Width * 4;
 			}
 			int nextCode = 258;
 			state.anc = 0;
@@ -62,13 +62,13 @@ namespace App.Imaging.Tiff
 			Array.Clear(codeBuffer, 0, 2000);
 			int row = firstRow;
 			int column = 0;
-			int result = image.awt(rowBuffer, row, stride);
+			int result = image.ReadRow(rowBuffer, row, stride);
 			if (result < 0)
 			{
 				return result;
 			}
 			// Swaps the first and third byte of each pixel before encoding.
-			if (header.aul == 24)
+			if (header.BitsPerPixel == 24)
 			{
 				index = 0;
 				while (index < stride)
@@ -79,7 +79,7 @@ namespace App.Imaging.Tiff
 					index += 3;
 				}
 			}
-			if (header.M == 200u && header.aul == 32)
+			if (header.Compression == 200u && header.BitsPerPixel == 32)
 			{
 				index = 0;
 				while (index < stride)
@@ -101,7 +101,7 @@ namespace App.Imaging.Tiff
 			// reads on; such rows are at most 8 bits a pixel and need no byte swap.
 			if (column >= rowBytes && ++row < rowCount + firstRow)
 			{
-				result = image.awt(rowBuffer, row, stride);
+				result = image.ReadRow(rowBuffer, row, stride);
 				if (result < 0)
 				{
 					return result;
@@ -116,12 +116,12 @@ namespace App.Imaging.Tiff
 				{
 					if (++row < rowCount + firstRow)
 					{
-						result = image.awt(rowBuffer, row, stride);
+						result = image.ReadRow(rowBuffer, row, stride);
 						if (result < 0)
 						{
 							return result;
 						}
-						if (header.aul == 24)
+						if (header.BitsPerPixel == 24)
 						{
 							index = 0;
 							while (index < stride)
@@ -132,7 +132,7 @@ namespace App.Imaging.Tiff
 								index += 3;
 							}
 						}
-						if (header.M == 200u && header.aul == 32)
+						if (header.Compression == 200u && header.BitsPerPixel == 32)
 						{
 							index = 0;
 							while (index < stride)
@@ -211,7 +211,7 @@ namespace App.Imaging.Tiff
 			{
 				index++;
 			}
-			int written = output.aex(codeBuffer, 0, index);
+			int written = output.Write(codeBuffer, 0, index);
 			if (written != index)
 			{
 				return -9;
@@ -226,7 +226,7 @@ namespace App.Imaging.Tiff
 			if (state.anc >> 3 >= LzwCodec.FlushThreshold)
 			{
 				int byteCount = state.anc >> 3;
-				int written = output.aex(buffer, 0, byteCount);
+				int written = output.Write(buffer, 0, byteCount);
 				if (written != byteCount)
 				{
 					return -9;
