@@ -19,7 +19,7 @@ namespace App.Imaging.Tiff
 		/// <summary>
 		/// Returns 0 on success, a negative reader result, or -9 when writing fails.
 		/// </summary>
-		internal static int EncodeImage(ai.ByteReader output, int sourceOffset, int position, int rowCount, int firstRow, BmpCodec.ImageWriter image, a[] dictionary)
+		internal static int EncodeImage(ai.ByteReader output, int sourceOffset, int position, int rowCount, int firstRow, BmpCodec.ImageWriter image, LzwEntry[] dictionary)
 		{
 			BmpCodec.BmpHeader header = image.GetHeader();
 			LzwState state = new LzwState();
@@ -53,9 +53,9 @@ namespace App.Imaging.Tiff
 				rowBytes = (int)header.Width * 4;
 			}
 			int nextCode = 258;
-			state.anc = 0;
-			state.anb = (short)(LzwCodec.DataBits + 1);
-			int codeLimit = 1 << (int)state.anb;
+			state.BitCount = 0;
+			state.CodeWidth = (short)(LzwCodec.DataBits + 1);
+			int codeLimit = 1 << (int)state.CodeWidth;
 			byte[] line = new byte[stride * 6];
 			byte[] rowBuffer = new byte[stride * 6];
 			byte[] codeBuffer = new byte[2100];
@@ -160,9 +160,9 @@ namespace App.Imaging.Tiff
 					// sends a clear code and starts over.
 					if (nextCode >= codeLimit)
 					{
-						if (state.anb != LzwCodec.DataBits + 4)
+						if (state.CodeWidth != LzwCodec.DataBits + 4)
 						{
-							state.anb += 1;
+							state.CodeWidth += 1;
 						}
 						else
 						{
@@ -171,11 +171,11 @@ namespace App.Imaging.Tiff
 							{
 								return -9;
 							}
-							state.anb = (short)(LzwCodec.DataBits + 1);
+							state.CodeWidth = (short)(LzwCodec.DataBits + 1);
 							nextCode = LzwCodec.ClearCode + 2;
 							LzwCodec.ResetDictionary(dictionary);
 						}
-						codeLimit = 1 << (int)state.anb;
+						codeLimit = 1 << (int)state.CodeWidth;
 						// Code limit stops at 4080 below 4096 so the table is cleared before the
 						// final codes are used.
 						if (codeLimit == 4096)
@@ -196,9 +196,9 @@ namespace App.Imaging.Tiff
 				return -9;
 			}
 			// The final code may still need one more bit before end of information is written.
-			if (++nextCode == codeLimit && state.anb != LzwCodec.DataBits + 4)
+			if (++nextCode == codeLimit && state.CodeWidth != LzwCodec.DataBits + 4)
 			{
-				state.anb += 1;
+				state.CodeWidth += 1;
 			}
 			result = LzwCodec.WriteCode(codeBuffer, (short)LzwCodec.EndOfInformation, state, output);
 			if (result < 0)
@@ -206,8 +206,8 @@ namespace App.Imaging.Tiff
 				return -9;
 			}
 			// Bits written are rounded up to whole bytes for the last flush.
-			index = state.anc >> 3;
-			if ((state.anc & 7) != 0)
+			index = state.BitCount >> 3;
+			if ((state.BitCount & 7) != 0)
 			{
 				index++;
 			}
@@ -223,19 +223,19 @@ namespace App.Imaging.Tiff
 		{
 			// Once 1000 bytes are full they are flushed, and any partial byte moves to the front
 			// so the bit stream stays continuous.
-			if (state.anc >> 3 >= LzwCodec.FlushThreshold)
+			if (state.BitCount >> 3 >= LzwCodec.FlushThreshold)
 			{
-				int byteCount = state.anc >> 3;
+				int byteCount = state.BitCount >> 3;
 				int written = output.Write(buffer, 0, byteCount);
 				if (written != byteCount)
 				{
 					return -9;
 				}
-				state.anc &= 7;
-				if (state.anc != 0)
+				state.BitCount &= 7;
+				if (state.BitCount != 0)
 				{
 					buffer[0] = buffer[byteCount];
-					buffer[0] &= (byte)(65280 >> (int)state.anc);
+					buffer[0] &= (byte)(65280 >> (int)state.BitCount);
 				}
 				else
 				{
@@ -246,34 +246,34 @@ namespace App.Imaging.Tiff
 					buffer[i] = 0;
 				}
 			}
-			int bytePosition = state.anc >> 3;
-			int bitPosition = (int)(state.anc & 7);
+			int bytePosition = state.BitCount >> 3;
+			int bitPosition = (int)(state.BitCount & 7);
 			// Codes are packed most significant bit first across up to three bytes.
-			buffer[bytePosition] |= (byte)(code << 16 - (int)state.anb >> bitPosition + 8);
+			buffer[bytePosition] |= (byte)(code << 16 - (int)state.CodeWidth >> bitPosition + 8);
 			bytePosition++;
-			bitPosition = 8 - (state.anc & 7);
-			buffer[bytePosition] = (byte)(code << 16 - (int)state.anb + bitPosition >> 8);
+			bitPosition = 8 - (state.BitCount & 7);
+			buffer[bytePosition] = (byte)(code << 16 - (int)state.CodeWidth + bitPosition >> 8);
 			bitPosition += 8;
-			if (bitPosition < (int)state.anb)
+			if (bitPosition < (int)state.CodeWidth)
 			{
 				bytePosition++;
-				buffer[bytePosition] = (byte)(code << 16 - (int)state.anb + bitPosition >> 8);
+				buffer[bytePosition] = (byte)(code << 16 - (int)state.CodeWidth + bitPosition >> 8);
 			}
-			state.anc += (short)state.anb;
+			state.BitCount += (short)state.CodeWidth;
 			return 0;
 		}
 
-		internal static a[] CreateDictionary()
+		internal static LzwEntry[] CreateDictionary()
 		{
-			a[] entries = new a[4197];
+			LzwEntry[] entries = new LzwEntry[4197];
 			for (int i = 0; i <= 4096; i++)
 			{
-				entries[i] = new a();
+				entries[i] = new LzwEntry();
 			}
 			return entries;
 		}
 
-		internal static void ClearDictionary(a[] dictionary)
+		internal static void ClearDictionary(LzwEntry[] dictionary)
 		{
 			// Only clears the local parameter; the caller's array is untouched.
 			dictionary = null;
@@ -282,19 +282,19 @@ namespace App.Imaging.Tiff
 		/// <summary>
 		/// A negative found value is the negated last sibling, so the new code is chained after it.
 		/// </summary>
-		private static short AddEntry(short found, short prefix, short current, short nextCode, a[] dictionary)
+		private static short AddEntry(short found, short prefix, short current, short nextCode, LzwEntry[] dictionary)
 		{
 			if (found == -1)
 			{
-				dictionary[(int)prefix].aoa = nextCode;
+				dictionary[(int)prefix].FirstChild = nextCode;
 			}
 			else
 			{
-				dictionary[(int)(-(int)found)].aob = nextCode;
+				dictionary[(int)(-(int)found)].NextSibling = nextCode;
 			}
 			if (nextCode < 4096)
 			{
-				dictionary[(int)nextCode].aoc = (byte)current;
+				dictionary[(int)nextCode].Value = (byte)current;
 			}
 			nextCode += 1;
 			return nextCode;
@@ -304,18 +304,18 @@ namespace App.Imaging.Tiff
 		/// Returns the code for prefix plus byte, -1 when the prefix has no children, or the
 		/// negated last sibling when no child matches.
 		/// </summary>
-		private static short FindEntry(short prefix, short current, a[] dictionary)
+		private static short FindEntry(short prefix, short current, LzwEntry[] dictionary)
 		{
-			short entry = dictionary[(int)prefix].aoa;
+			short entry = dictionary[(int)prefix].FirstChild;
 			if (entry < 0)
 			{
 				return -1;
 			}
 			short previous;
-			while (dictionary[(int)entry].aoc != (byte)current)
+			while (dictionary[(int)entry].Value != (byte)current)
 			{
 				previous = entry;
-				entry = dictionary[(int)entry].aob;
+				entry = dictionary[(int)entry].NextSibling;
 				if (entry < 0)
 				{
 					return (short)(-(short)previous);
@@ -324,13 +324,13 @@ namespace App.Imaging.Tiff
 			return entry;
 		}
 
-		private static void ResetDictionary(a[] dictionary)
+		private static void ResetDictionary(LzwEntry[] dictionary)
 		{
 			for (int i = 0; i <= 4096; i++)
 			{
-				dictionary[i].aoa = -1;
-				dictionary[i].aob = -1;
-				dictionary[i].aoc = byte.MaxValue;
+				dictionary[i].FirstChild = -1;
+				dictionary[i].NextSibling = -1;
+				dictionary[i].Value = byte.MaxValue;
 			}
 		}
 	}

@@ -5,8 +5,8 @@ namespace App.Imaging.Tiff
 	/// </summary>
 	internal class LzwState
 	{
-		internal int anc;
+		internal int BitCount;
 
-		internal short anb;
+		internal short CodeWidth;
 	}
 }

@@ -3,12 +3,12 @@ namespace App.Imaging.Tiff
 	/// <summary>
 	/// LZW dictionary entry: first child, next sibling and the byte it adds.
 	/// </summary>
-	internal class a
+	internal class LzwEntry
 	{
-		internal short aoa;
+		internal short FirstChild;
 
-		internal short aob;
+		internal short NextSibling;
 
-		internal byte aoc;
+		internal byte Value;
 	}
 }
