@@ -7,31 +7,31 @@ namespace Rss14Decoding
 	/// </summary>
 	internal class BoundingBox
 	{
-		internal int ajt;
+		internal int X;
 
-		internal int aju;
+		internal int Y;
 
-		internal int ajv;
+		internal int Width;
 
-		internal int ajw;
+		internal int Height;
 
 		internal BoundingBox(int x, int y, int width, int height)
 		{
-			this.ajt = x;
-			this.aju = y;
-			this.ajv = width;
-			this.ajw = height;
+			this.X = x;
+			this.Y = y;
+			this.Width = width;
+			this.Height = height;
 		}
 
 		/// <summary>
 		/// The smallest box holding both.
 		/// </summary>
-		internal BoundingBox ajy(BoundingBox other)
+		internal BoundingBox Union(BoundingBox other)
 		{
-			int left = Math.Min(this.ajt, other.ajt);
-			int top = Math.Min(this.aju, other.aju);
-			int right = Math.Max(this.ajt + this.ajv, other.ajt + other.ajv);
-			int bottom = Math.Max(this.aju + this.ajw, other.aju + other.ajw);
+			int left = Math.Min(this.X, other.X);
+			int top = Math.Min(this.Y, other.Y);
+			int right = Math.Max(this.X + this.Width, other.X + other.Width);
+			int bottom = Math.Max(this.Y + this.Height, other.Y + other.Height);
 			return new BoundingBox(left, top, right - left, bottom - top);
 		}
 	}

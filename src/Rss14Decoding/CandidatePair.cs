@@ -19,11 +19,11 @@ namespace Rss14Decoding
 
 		public CandidatePair(ScanLine start, ScanLine stop)
 		{
-			BoundingBox startBox = start.bux();
-			BoundingBox stopBox = stop.bux();
-			BoundingBox box = startBox.ajy(stopBox);
+			BoundingBox startBox = start.GetBounds();
+			BoundingBox stopBox = stop.GetBounds();
+			BoundingBox box = startBox.Union(stopBox);
 			// Centre is box origin plus half its extent on each axis.
-			this.centre = new Point2((double)box.ajt + (double)box.ajv / 2.0, (double)box.aju + (double)box.ajw / 2.0);
+			this.centre = new Point2((double)box.X + (double)box.Width / 2.0, (double)box.Y + (double)box.Height / 2.0);
 			this.marked = false;
 			this.start = start;
 			this.stop = stop;
@@ -62,18 +62,18 @@ namespace Rss14Decoding
 		internal int CompareOrientation(CandidatePair first, CandidatePair second)
 		{
 			// Tolerance is the mean of the two scan lines' values.
-			double tolerance = (this.start.lo() + this.stop.lo()) / 2.0;
-			double distanceFirst = this.centre.amw(first.centre);
-			double distanceSecond = this.centre.amw(second.centre);
+			double tolerance = (this.start.GetMeanWidth() + this.stop.GetMeanWidth()) / 2.0;
+			double distanceFirst = this.centre.DistanceTo(first.centre);
+			double distanceSecond = this.centre.DistanceTo(second.centre);
 			if (Math.Abs(distanceFirst - distanceSecond) < tolerance)
 			{
-				double diagonal = second.centre.amw(first.centre);
+				double diagonal = second.centre.DistanceTo(first.centre);
 				if (Math.Abs(diagonal - 1.4 * distanceFirst) < tolerance)
 				{
-					double firstDx = first.centre.amu - this.centre.amu;
-					double firstDy = first.centre.amv - this.centre.amv;
-					double secondDx = second.centre.amu - this.centre.amu;
-					double secondDy = second.centre.amv - this.centre.amv;
+					double firstDx = first.centre.X - this.centre.X;
+					double firstDy = first.centre.Y - this.centre.Y;
+					double secondDx = second.centre.X - this.centre.X;
+					double secondDy = second.centre.Y - this.centre.Y;
 					if (Math.Abs(firstDx) > Math.Abs(firstDy))
 					{
 						if (firstDx * secondDy > 0.0)
@@ -106,36 +106,36 @@ namespace Rss14Decoding
 			{
 				return true;
 			}
-			double offsetY = (this.centre.amu - other.centre.amu) * 2.0 / 3.0;
-			double offsetX = (this.centre.amv - other.centre.amv) * 2.0 / 3.0;
+			double offsetY = (this.centre.X - other.centre.X) * 2.0 / 3.0;
+			double offsetX = (this.centre.Y - other.centre.Y) * 2.0 / 3.0;
 			int[] xs = new int[]
 			{
-				(int)this.centre.amu,
-				(int)other.centre.amu,
-				(int)(other.centre.amu - offsetX),
-				(int)(this.centre.amu - offsetX)
+				(int)this.centre.X,
+				(int)other.centre.X,
+				(int)(other.centre.X - offsetX),
+				(int)(this.centre.X - offsetX)
 			};
 			int[] ys = new int[]
 			{
-				(int)this.centre.amv,
-				(int)other.centre.amv,
-				(int)(other.centre.amv + offsetY),
-				(int)(this.centre.amv + offsetY)
+				(int)this.centre.Y,
+				(int)other.centre.Y,
+				(int)(other.centre.Y + offsetY),
+				(int)(this.centre.Y + offsetY)
 			};
 			Polygon firstSide = new Polygon(xs, ys, 4);
 			xs = new int[]
 			{
-				(int)this.centre.amu,
-				(int)other.centre.amu,
-				(int)(other.centre.amu + offsetX),
-				(int)(this.centre.amu + offsetX)
+				(int)this.centre.X,
+				(int)other.centre.X,
+				(int)(other.centre.X + offsetX),
+				(int)(this.centre.X + offsetX)
 			};
 			ys = new int[]
 			{
-				(int)this.centre.amv,
-				(int)other.centre.amv,
-				(int)(other.centre.amv - offsetY),
-				(int)(this.centre.amv - offsetY)
+				(int)this.centre.Y,
+				(int)other.centre.Y,
+				(int)(other.centre.Y - offsetY),
+				(int)(this.centre.Y - offsetY)
 			};
 			Polygon secondSide = new Polygon(xs, ys, 4);
 			bool firstHit = false;
@@ -145,11 +145,11 @@ namespace Rss14Decoding
 				CandidatePair pair = (CandidatePair)pairs[i];
 				if (!pair.Equals(this) && !pair.Equals(other))
 				{
-					if (!firstHit && firstSide.azv(pair.centre))
+					if (!firstHit && firstSide.Contains(pair.centre))
 					{
 						firstHit = true;
 					}
-					if (!secondHit && secondSide.azv(pair.centre))
+					if (!secondHit && secondSide.Contains(pair.centre))
 					{
 						secondHit = true;
 					}

@@ -5,19 +5,19 @@ namespace Rss14Decoding
 	/// </summary>
 	internal class GridPoint
 	{
-		internal int X5;
+		internal int X;
 
 		internal int Y;
 
 		internal GridPoint(int x, int y)
 		{
-			this.X5 = x;
+			this.X = x;
 			this.Y = y;
 		}
 
 		internal string FormatPoint()
 		{
-			return "(" + this.X5 + ',' + this.Y + ")";
+			return "(" + this.X + ',' + this.Y + ")";
 		}
 	}
 }

@@ -4,19 +4,19 @@ namespace Rss14Decoding
 {
 	internal class Point2
 	{
-		internal double amu;
+		internal double X;
 
-		internal double amv;
+		internal double Y;
 
 		internal Point2(double x, double y)
 		{
-			this.amu = x;
-			this.amv = y;
+			this.X = x;
+			this.Y = y;
 		}
 
-		internal double amw(Point2 other)
+		internal double DistanceTo(Point2 other)
 		{
-			return Math.Sqrt((this.amu - other.amu) * (this.amu - other.amu) + (this.amv - other.amv) * (this.amv - other.amv));
+			return Math.Sqrt((this.X - other.X) * (this.X - other.X) + (this.Y - other.Y) * (this.Y - other.Y));
 		}
 	}
 }

@@ -22,12 +22,12 @@ namespace Rss14Decoding
 		/// Whether the point is inside: a ray to its right crosses the edges an odd number of
 		/// times.
 		/// </summary>
-		internal bool azv(Point2 point)
+		internal bool Contains(Point2 point)
 		{
 			bool inside = false;
 			for (int i = 0, j = this.count - 1; i < this.count; j = i++)
 			{
-				if ((this.ys[i] > point.amv) != (this.ys[j] > point.amv) && point.amu < (double)(this.xs[j] - this.xs[i]) * (point.amv - this.ys[i]) / (this.ys[j] - this.ys[i]) + this.xs[i])
+				if ((this.ys[i] > point.Y) != (this.ys[j] > point.Y) && point.X < (double)(this.xs[j] - this.xs[i]) * (point.Y - this.ys[i]) / (this.ys[j] - this.ys[i]) + this.xs[i])
 				{
 					inside = !inside;
 				}

@@ -6,7 +6,7 @@ namespace Rss14Decoding
 	/// Reads a row of fixed guard, digit and centre patterns; digits are keyed by their run-width
 	/// sequences.
 	/// </summary>
-	internal class Rss14Reader : a
+	internal class Rss14Reader : RowReader
 	{
 		private int[] digitPatterns = new int[]
 		{
@@ -58,7 +58,7 @@ namespace Rss14Decoding
 		{
 			this.BuildPatternTable();
 			this.digits = new ArrayList();
-			this.fg = 2;
+			this.rowStep = 2;
 		}
 
 		/// <summary>
@@ -66,20 +66,20 @@ namespace Rss14Decoding
 		/// </summary>
 		private void BuildPatternTable()
 		{
-			this.ji = new Hashtable();
+			this.patternCodes = new Hashtable();
 			for (int i = 0; i < 10; i++)
 			{
-				this.ji[this.digitPatterns[i]] = i;
+				this.patternCodes[this.digitPatterns[i]] = i;
 			}
 			for (int i = 0; i < 10; i++)
 			{
-				this.ji[this.leftGuardPatterns[i]] = i + 10;
+				this.patternCodes[this.leftGuardPatterns[i]] = i + 10;
 			}
 			for (int i = 0; i < 10; i++)
 			{
-				this.ji[this.rightGuardPatterns[i]] = i + 20;
+				this.patternCodes[this.rightGuardPatterns[i]] = i + 20;
 			}
-			this.ji[CentrePattern] = 30;
+			this.patternCodes[CentrePattern] = 30;
 		}
 
 		internal override int MapCharacter(int value)
@@ -126,10 +126,10 @@ namespace Rss14Decoding
 				int limit = width * 7 / 10;
 				if ((start == 1 || limit < runs[start - 1] * quietFactor) && runs[start + 7] < limit)
 				{
-					int code = this.jj(runs, start, 7, 10, 10, 19, false);
+					int code = this.MatchPattern(runs, start, 7, 10, 10, 19, false);
 					if (code >= 0)
 					{
-						this.fi(row, column, runs, start, 7, tolerance, code, true, options);
+						this.AddGuard(row, column, runs, start, 7, tolerance, code, true, options);
 						if (width < best)
 						{
 							best = width;
@@ -138,10 +138,10 @@ namespace Rss14Decoding
 				}
 				else if (runs[start - 1] < limit && (start == runCount - 8 || limit < runs[start + 7] * quietFactor))
 				{
-					int code = this.jj(runs, start, 7, 10, 20, 29, false);
+					int code = this.MatchPattern(runs, start, 7, 10, 20, 29, false);
 					if (code >= 0)
 					{
-						this.fi(row, column, runs, start, 7, tolerance, code, false, options);
+						this.AddGuard(row, column, runs, start, 7, tolerance, code, false, options);
 						if (width < best)
 						{
 							best = width;
@@ -162,7 +162,7 @@ namespace Rss14Decoding
 		/// </summary>
 		internal override void DecodeRow(int row, int[] runs, ScanLine first, ScanLine last)
 		{
-			int code = this.jj(runs, 0, 7, 10, 10, 19, false);
+			int code = this.MatchPattern(runs, 0, 7, 10, 10, 19, false);
 			if (code < 10 || code >= 20)
 			{
 				return;
@@ -175,7 +175,7 @@ namespace Rss14Decoding
 			{
 				if (position > 0 && position < 6)
 				{
-					code = this.jj(runs, offset, 4, 7, 0, 9, false);
+					code = this.MatchPattern(runs, offset, 4, 7, 0, 9, false);
 					if (code < 0 || code >= 10)
 					{
 						return;
@@ -186,7 +186,7 @@ namespace Rss14Decoding
 				}
 				else if (position == 6)
 				{
-					code = this.jj(runs, offset, 5, 5, 30, 30, false);
+					code = this.MatchPattern(runs, offset, 5, 5, 30, 30, false);
 					if (code != 30)
 					{
 						return;
@@ -200,7 +200,7 @@ namespace Rss14Decoding
 					{
 						break;
 					}
-					code = this.jj(runs, offset, 4, 7, 0, 9, false);
+					code = this.MatchPattern(runs, offset, 4, 7, 0, 9, false);
 					if (code < 0 || code >= 10)
 					{
 						return;
@@ -210,13 +210,13 @@ namespace Rss14Decoding
 					position++;
 				}
 			}
-			code = this.jj(runs, offset, 7, 10, 20, 29, false);
+			code = this.MatchPattern(runs, offset, 7, 10, 20, 29, false);
 			if (code < 20)
 			{
 				return;
 			}
 			this.digits.Add(code - 20);
-			this.fi(this.digits, first, last);
+			this.ReportDigits(this.digits, first, last);
 		}
 
 		private bool IsChecksumValid(string values)

@@ -30,7 +30,7 @@ namespace Rss14Decoding
 			this.Widths.Add(width);
 		}
 
-		internal BoundingBox bux()
+		internal BoundingBox GetBounds()
 		{
 			int left = int.MaxValue;
 			int right = 0;
@@ -46,7 +46,7 @@ namespace Rss14Decoding
 		/// <summary>
 		/// The guard's mean width in pixels.
 		/// </summary>
-		internal double lo()
+		internal double GetMeanWidth()
 		{
 			double sum = 0.0;
 			foreach (int width in this.Widths)

@@ -10,17 +10,17 @@ namespace Rss14Decoding
 	/// into ScanLines, pairs a left with a right ScanLine and hands the runs between them to
 	/// DecodeRow.
 	/// </summary>
-	internal abstract class a
+	internal abstract class RowReader
 	{
 		/// <summary>
 		/// Pattern key (run widths in modules, 3,2,1,1 makes 3211) to code.
 		/// </summary>
-		internal Hashtable ji;
+		internal Hashtable patternCodes;
 
 		/// <summary>
 		/// Rows from one scanned row to the next.
 		/// </summary>
-		internal int fg = 1;
+		internal int rowStep = 1;
 
 		private ArrayList lines;
 
@@ -61,12 +61,12 @@ namespace Rss14Decoding
 			for (int t = 0; t < thresholds.Length && this.found.Count == 0; t++)
 			{
 				this.lines = new ArrayList();
-				for (int row = 0; row < height; row += this.fg)
+				for (int row = 0; row < height; row += this.rowStep)
 				{
-					int runCount = a.ToRuns(grey, width, row, thresholds[t], runs);
+					int runCount = RowReader.ToRuns(grey, width, row, thresholds[t], runs);
 					if (runCount > 9)
 					{
-						this.FindBestMatchCost(row, 0, runCount, runs, 2 * this.fg + 1, thresholds[t]);
+						this.FindBestMatchCost(row, 0, runCount, runs, 2 * this.rowStep + 1, thresholds[t]);
 					}
 				}
 				foreach (ScanLine left in this.lines)
@@ -100,12 +100,12 @@ namespace Rss14Decoding
 				}
 				int start = left.Starts[i];
 				int end = right.Starts[j] + right.Widths[j];
-				double ratio = (end - start) / left.lo();
+				double ratio = (end - start) / left.GetMeanWidth();
 				if (ratio < this.GetLowerThreshold() * 0.8 || ratio > this.GetUpperThreshold() * 1.2)
 				{
 					return;
 				}
-				a.ToRuns(grey, width, left.Rows[i], threshold, runs);
+				RowReader.ToRuns(grey, width, left.Rows[i], threshold, runs);
 				int first = 0;
 				for (int x = 0; x < start; x += runs[first++])
 				{
@@ -155,10 +155,10 @@ namespace Rss14Decoding
 		}
 
 		/// <summary>
-		/// Matches count runs, scaled to modules, against ji; returns the code when it lies in
-		/// [minCode, maxCode], else -1. Reversed reads the runs from the last.
+		/// Matches count runs, scaled to modules, against patternCodes; returns the code when it lies
+		/// in [minCode, maxCode], else -1. Reversed reads the runs from the last.
 		/// </summary>
-		internal int jj(int[] runs, int offset, int count, int modules, int minCode, int maxCode, bool reversed)
+		internal int MatchPattern(int[] runs, int offset, int count, int modules, int minCode, int maxCode, bool reversed)
 		{
 			int total = 0;
 			for (int i = 0; i < count; i++)
@@ -175,7 +175,7 @@ namespace Rss14Decoding
 				int run = runs[reversed ? offset + count - 1 - i : offset + i];
 				key = key * 10 + (2 * run * modules + total) / (2 * total);
 			}
-			object code = this.ji[key];
+			object code = this.patternCodes[key];
 			if (code == null || (int)code < minCode || (int)code > maxCode)
 			{
 				return -1;
@@ -187,7 +187,7 @@ namespace Rss14Decoding
 		/// Records a guard found on a row, joining it to the ScanLine of the same guard that ends on
 		/// the row above when it starts within tolerance of it.
 		/// </summary>
-		internal void fi(int row, int column, int[] runs, int start, int count, int tolerance, int code, bool isLeft, int options)
+		internal void AddGuard(int row, int column, int[] runs, int start, int count, int tolerance, int code, bool isLeft, int options)
 		{
 			int x = column;
 			for (int i = 0; i < start; i++)
@@ -202,7 +202,7 @@ namespace Rss14Decoding
 			foreach (ScanLine line in this.lines)
 			{
 				int last = line.Rows.Count - 1;
-				if (line.IsLeft == isLeft && line.Code == code && line.Rows[last] == row - this.fg && Math.Abs(line.Starts[last] - x) <= tolerance)
+				if (line.IsLeft == isLeft && line.Code == code && line.Rows[last] == row - this.rowStep && Math.Abs(line.Starts[last] - x) <= tolerance)
 				{
 					line.Add(row, x, guardWidth);
 					return;
@@ -216,7 +216,7 @@ namespace Rss14Decoding
 		/// <summary>
 		/// Reports a decoded row, the digits as characters 0-9, unless ToDigitString refuses it.
 		/// </summary>
-		internal void fi(ArrayList digits, ScanLine first, ScanLine last)
+		internal void ReportDigits(ArrayList digits, ScanLine first, ScanLine last)
 		{
 			string values = "";
 			foreach (int digit in digits)
@@ -226,8 +226,8 @@ namespace Rss14Decoding
 			string text = this.ToDigitString(values);
 			if (text != null)
 			{
-				BoundingBox box = first.bux().ajy(last.bux());
-				this.found.Add(ag.BarcodeReader.Box(text, box.ajt, box.aju, box.ajt + box.ajv, box.aju + box.ajw));
+				BoundingBox box = first.GetBounds().Union(last.GetBounds());
+				this.found.Add(ag.BarcodeReader.Box(text, box.X, box.Y, box.X + box.Width, box.Y + box.Height));
 			}
 		}
 	}
