@@ -25,7 +25,7 @@ namespace Inflate
 			get { return this.end - this.position; }
 		}
 
-		internal int afj(byte[] output, int offset, int length)
+		internal int CopyBytes(byte[] output, int offset, int length)
 		{
 			length = Math.Min(length, this.AvailableBytes);
 			Array.Copy(this.buffer, this.position, output, offset, length);

@@ -75,15 +75,15 @@ namespace Inflate
 			int tail = 32768 - this.end;
 			if (length > tail)
 			{
-				copied = input.afj(this.window, this.end, tail);
+				copied = input.CopyBytes(this.window, this.end, tail);
 				if (copied == tail)
 				{
-					copied += input.afj(this.window, 0, length - tail);
+					copied += input.CopyBytes(this.window, 0, length - tail);
 				}
 			}
 			else
 			{
-				copied = input.afj(this.window, this.end, length);
+				copied = input.CopyBytes(this.window, this.end, length);
 			}
 			this.end = (this.end + copied & 32767);
 			this.filled += copied;
