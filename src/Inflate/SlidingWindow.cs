@@ -7,7 +7,7 @@ namespace Inflate
 	/// </summary>
 	internal class SlidingWindow
 	{
-		private byte[] window = new byte[32768];
+		private byte[] window = new byte[WindowSize];
 
 		private const int WindowSize = 32768;
 
@@ -20,12 +20,12 @@ namespace Inflate
 		internal void WriteByte(int value)
 		{
 			// Fails when the window already holds 32768 unread bytes.
-			if (this.filled++ == 32768)
+			if (this.filled++ == WindowSize)
 			{
 				throw new InvalidOperationException("Window full");
 			}
 			this.window[this.end++] = (byte)value;
-			this.end &= 32767;
+			this.end &= WindowMask;
 		}
 
 		private void CopyWrapped(int source, int length, int distance)
@@ -33,19 +33,19 @@ namespace Inflate
 			while (length-- > 0)
 			{
 				this.window[this.end++] = this.window[source++];
-				this.end &= 32767;
-				source &= 32767;
+				this.end &= WindowMask;
+				source &= WindowMask;
 			}
 		}
 
 		internal void CopyFromHistory(int length, int distance)
 		{
-			if ((this.filled = this.filled + length) > 32768)
+			if ((this.filled = this.filled + length) > WindowSize)
 			{
 				throw new InvalidOperationException("Window full");
 			}
-			int source = this.end - distance & 32767;
-			int border = 32768 - length;
+			int source = this.end - distance & WindowMask;
+			int border = WindowSize - length;
 			// Fast path only when neither source nor destination wraps; an overlapping copy goes
 			// byte by byte so repeated bytes come out right.
 			if (source <= border && this.end < border)
@@ -70,9 +70,9 @@ namespace Inflate
 		internal int ReadFrom(InputStream input, int length)
 		{
 			// Reads no more than is free or available, splitting at the buffer end.
-			length = Math.Min(Math.Min(length, 32768 - this.filled), input.AvailableBytes);
+			length = Math.Min(Math.Min(length, WindowSize - this.filled), input.AvailableBytes);
 			int copied;
-			int tail = 32768 - this.end;
+			int tail = WindowSize - this.end;
 			if (length > tail)
 			{
 				copied = input.CopyBytes(this.window, this.end, tail);
@@ -85,7 +85,7 @@ namespace Inflate
 			{
 				copied = input.CopyBytes(this.window, this.end, length);
 			}
-			this.end = (this.end + copied & 32767);
+			this.end = (this.end + copied & WindowMask);
 			this.filled += copied;
 			return copied;
 		}
@@ -102,18 +102,18 @@ namespace Inflate
 				throw new InvalidOperationException();
 			}
 			// Only the last 32768 bytes of a longer dictionary are kept.
-			if (length > 32768)
+			if (length > WindowSize)
 			{
-				offset += length - 32768;
-				length = 32768;
+				offset += length - WindowSize;
+				length = WindowSize;
 			}
 			Array.Copy(dictionary, offset, this.window, 0, length);
-			this.end = (length & 32767);
+			this.end = (length & WindowMask);
 		}
 
 		internal int GetFreeSpace()
 		{
-			return 32768 - this.filled;
+			return WindowSize - this.filled;
 		}
 
 		internal int GetFilledCount()
@@ -133,13 +133,13 @@ namespace Inflate
 			}
 			else
 			{
-				copyEnd = (this.end - this.filled + length & 32767);
+				copyEnd = (this.end - this.filled + length & WindowMask);
 			}
 			int result = length;
 			int wrapped = length - copyEnd;
 			if (wrapped > 0)
 			{
-				Array.Copy(this.window, 32768 - wrapped, output, offset, wrapped);
+				Array.Copy(this.window, WindowSize - wrapped, output, offset, wrapped);
 				offset += wrapped;
 				length = copyEnd;
 			}
