@@ -5,7 +5,7 @@ namespace BmpDecoding
 		/// <summary>
 		/// Unused here; the signature bytes are never checked against it.
 		/// </summary>
-		private const uint BmpSignature = 16973u;
+		internal const uint BmpSignature = 16973u;
 
 		/// <summary>
 		/// Returns -1 when the header dimensions fail validation, otherwise 0 after every row has

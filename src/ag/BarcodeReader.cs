@@ -104,7 +104,7 @@ namespace ag
 			using (FileStream stream = File.OpenRead(file))
 			{
 				ai.ByteReader reader = new ai.ByteReader(stream);
-				if (reader.ReadSignature() == 16973)
+				if (reader.ReadSignature() == BmpDecoding.BmpDecoder.BmpSignature)
 				{
 					BmpCodec.ImageWriter writer = new BmpCodec.ImageWriter();
 					if (BmpDecoding.BmpDecoder.Decode(writer, reader) == 0)
