@@ -39,7 +39,7 @@ namespace BmpDecoding
 				bmpfileheader.Header.Compression = 0u;
 				// Image size is derived as padded row size times height, since the core header
 				// carries no size field.
-				bmpfileheader.Header.ImageSize = (uint)(BmpCodec.BmpMath.GetRowSize((int)bmpfileheader.Header.Width, (int)bmpfileheader.Header.BitsPerPixel) * (long)bmpfileheader.Header.Height);
+				bmpfileheader.Header.ImageSize = (uint)(BmpCodec.BmpMath.GetRowSize((int)bmpfileheader.Header.Width, bmpfileheader.Header.BitsPerPixel) * bmpfileheader.Header.Height);
 				bmpfileheader.Header.XPixelsPerMeter = 0u;
 				bmpfileheader.Header.YPixelsPerMeter = 0u;
 				bmpfileheader.Header.ColorsUsed = 0u;
@@ -75,11 +75,11 @@ namespace BmpDecoding
 			}
 			// The palette starts right after the 14-byte file header plus the declared info header
 			// length, whatever that length was.
-			reader.Seek((long)(14 + bmpheaderLen));
+			reader.Seek(14 + bmpheaderLen);
 			if (bmpfileheader.Header.BitsPerPixel <= 8)
 			{
 				// Depths up to 8 get 2^bits entries, e.g. 8 bits gives 256 and 1 bit gives 2.
-				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[1 << (int)bmpfileheader.Header.BitsPerPixel];
+				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[1 << bmpfileheader.Header.BitsPerPixel];
 				for (int i = 0; i < bmpfileheader.ColorTable.Length; i++)
 				{
 					bmpfileheader.ColorTable[i] = new BmpCodec.ColorEntry();
@@ -105,7 +105,7 @@ namespace BmpDecoding
 					}
 				}
 			}
-			else if ((int)bmpfileheader.Header.BitsPerPixel == 16)
+			else if (bmpfileheader.Header.BitsPerPixel == 16)
 			{
 				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[256];
 				for (int l = 0; l < bmpfileheader.ColorTable.Length; l++)
@@ -116,7 +116,7 @@ namespace BmpDecoding
 			}
 			// Jumps to the pixel-data offset from the file header, skipping any gap after the
 			// palette.
-			reader.Seek((long)fileInfo.PixelOffset);
+			reader.Seek(fileInfo.PixelOffset);
 			writer.SetImage(bmpfileheader);
 			BmpDecoder.ReadRows(bmpfileheader, reader, writer, startdown);
 			return 0;
@@ -124,9 +124,9 @@ namespace BmpDecoding
 
 		private static bool HasValidDimensions(BmpCodec.BmpHeader header)
 		{
-			long width = (long)header.Width;
-			long height = (long)header.Height;
-			long bits = (long)header.BitsPerPixel;
+			long width = header.Width;
+			long height = header.Height;
+			long bits = header.BitsPerPixel;
 			// Width must be positive; both sizes must fit an int because they are later cast to
 			// int.
 			if (width <= 0L || width > int.MaxValue || height > int.MaxValue)
@@ -139,12 +139,12 @@ namespace BmpDecoding
 			{
 				return false;
 			}
-			return BmpCodec.BmpMath.GetRowSize((int)header.Width, (int)header.BitsPerPixel) > 0;
+			return BmpCodec.BmpMath.GetRowSize((int)header.Width, header.BitsPerPixel) > 0;
 		}
 
 		private static int ReadRows(BmpCodec.BmpImage image, ai.ByteReader reader, BmpCodec.ImageWriter writer, bool topDown)
 		{
-			int rowSize = BmpCodec.BmpMath.GetRowSize((int)image.Header.Width, (int)image.Header.BitsPerPixel);
+			int rowSize = BmpCodec.BmpMath.GetRowSize((int)image.Header.Width, image.Header.BitsPerPixel);
 			if (rowSize <= 0)
 			{
 				return -1;
@@ -154,7 +154,7 @@ namespace BmpDecoding
 			// last row backwards.
 			if (topDown)
 			{
-				for (int i = 0; i < (long)image.Header.Height; i++)
+				for (int i = 0; i < image.Header.Height; i++)
 				{
 					reader.Read(row, 0, row.Length);
 					writer.WriteRow(row, i, row.Length);

@@ -23,7 +23,7 @@ namespace Rss14Decoding
 			BoundingBox stopBox = stop.GetBounds();
 			BoundingBox box = startBox.Union(stopBox);
 			// Centre is box origin plus half its extent on each axis.
-			this.centre = new Point2((double)box.X + (double)box.Width / 2.0, (double)box.Y + (double)box.Height / 2.0);
+			this.centre = new Point2(box.X + box.Width / 2.0, box.Y + box.Height / 2.0);
 			this.marked = false;
 			this.start = start;
 			this.stop = stop;

@@ -87,7 +87,7 @@ namespace Rss14Decoding
 					{
 						this.maxCount = this.counts[i];
 					}
-					weightedSum += (long)i * this.counts[i];
+					weightedSum += i * this.counts[i];
 					total += this.counts[i];
 				}
 			}

@@ -27,7 +27,7 @@ namespace Rss14Decoding
 			bool inside = false;
 			for (int i = 0, j = this.count - 1; i < this.count; j = i++)
 			{
-				if ((this.ys[i] > point.Y) != (this.ys[j] > point.Y) && point.X < (double)(this.xs[j] - this.xs[i]) * (point.Y - this.ys[i]) / (this.ys[j] - this.ys[i]) + this.xs[i])
+				if ((this.ys[i] > point.Y) != (this.ys[j] > point.Y) && point.X < (this.xs[j] - this.xs[i]) * (point.Y - this.ys[i]) / (this.ys[j] - this.ys[i]) + this.xs[i])
 				{
 					inside = !inside;
 				}

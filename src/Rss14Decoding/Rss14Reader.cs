@@ -226,13 +226,13 @@ namespace Rss14Decoding
 			// the check digit, valid when the total ends in zero.
 			for (int i = values.Length - 2; i >= 0; i -= 2)
 			{
-				sum += (int)values[i] * 3;
+				sum += values[i] * 3;
 			}
 			for (int j = values.Length - 3; j >= 0; j -= 2)
 			{
-				sum += (int)values[j];
+				sum += values[j];
 			}
-			return (sum + (int)values[values.Length - 1]) % 10 == 0;
+			return (sum + values[values.Length - 1]) % 10 == 0;
 		}
 
 		internal override string ToDigitString(string values)
@@ -245,7 +245,7 @@ namespace Rss14Decoding
 			for (int i = 0; i < values.Length; i++)
 			{
 				// Values are stored as 0-9, so adding 48 turns them into ASCII digits.
-				text += (char)((int)values[i] + 48);
+				text += (char)(values[i] + 48);
 			}
 			return text;
 		}

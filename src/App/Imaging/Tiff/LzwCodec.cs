@@ -24,7 +24,7 @@ namespace App.Imaging.Tiff
 			BmpCodec.BmpHeader header = image.GetHeader();
 			LzwState state = new LzwState();
 			LzwCodec.ResetDictionary(dictionary);
-			int stride = BmpCodec.BmpMath.GetRowSize((int)header.Width, (int)header.BitsPerPixel);
+			int stride = BmpCodec.BmpMath.GetRowSize((int)header.Width, header.BitsPerPixel);
 			int index = position;
 			int rowBytes = 0;
 			// Unpadded row byte counts, e.g. width 10 at 4 bits gives 5 bytes.
@@ -55,7 +55,7 @@ namespace App.Imaging.Tiff
 			int nextCode = 258;
 			state.BitCount = 0;
 			state.CodeWidth = (short)(LzwCodec.DataBits + 1);
-			int codeLimit = 1 << (int)state.CodeWidth;
+			int codeLimit = 1 << state.CodeWidth;
 			byte[] line = new byte[stride * 6];
 			byte[] rowBuffer = new byte[stride * 6];
 			byte[] codeBuffer = new byte[2100];
@@ -175,7 +175,7 @@ namespace App.Imaging.Tiff
 							nextCode = LzwCodec.ClearCode + 2;
 							LzwCodec.ResetDictionary(dictionary);
 						}
-						codeLimit = 1 << (int)state.CodeWidth;
+						codeLimit = 1 << state.CodeWidth;
 						// Code limit stops at 4080 below 4096 so the table is cleared before the
 						// final codes are used.
 						if (codeLimit == 4096)
@@ -235,7 +235,7 @@ namespace App.Imaging.Tiff
 				if (state.BitCount != 0)
 				{
 					buffer[0] = buffer[byteCount];
-					buffer[0] &= (byte)(65280 >> (int)state.BitCount);
+					buffer[0] &= (byte)(65280 >> state.BitCount);
 				}
 				else
 				{
@@ -247,19 +247,19 @@ namespace App.Imaging.Tiff
 				}
 			}
 			int bytePosition = state.BitCount >> 3;
-			int bitPosition = (int)(state.BitCount & 7);
+			int bitPosition = state.BitCount & 7;
 			// Codes are packed most significant bit first across up to three bytes.
-			buffer[bytePosition] |= (byte)(code << 16 - (int)state.CodeWidth >> bitPosition + 8);
+			buffer[bytePosition] |= (byte)(code << 16 - state.CodeWidth >> bitPosition + 8);
 			bytePosition++;
 			bitPosition = 8 - (state.BitCount & 7);
-			buffer[bytePosition] = (byte)(code << 16 - (int)state.CodeWidth + bitPosition >> 8);
+			buffer[bytePosition] = (byte)(code << 16 - state.CodeWidth + bitPosition >> 8);
 			bitPosition += 8;
-			if (bitPosition < (int)state.CodeWidth)
+			if (bitPosition < state.CodeWidth)
 			{
 				bytePosition++;
-				buffer[bytePosition] = (byte)(code << 16 - (int)state.CodeWidth + bitPosition >> 8);
+				buffer[bytePosition] = (byte)(code << 16 - state.CodeWidth + bitPosition >> 8);
 			}
-			state.BitCount += (short)state.CodeWidth;
+			state.BitCount += state.CodeWidth;
 			return 0;
 		}
 
@@ -286,15 +286,15 @@ namespace App.Imaging.Tiff
 		{
 			if (found == -1)
 			{
-				dictionary[(int)prefix].FirstChild = nextCode;
+				dictionary[prefix].FirstChild = nextCode;
 			}
 			else
 			{
-				dictionary[(int)(-(int)found)].NextSibling = nextCode;
+				dictionary[-found].NextSibling = nextCode;
 			}
 			if (nextCode < 4096)
 			{
-				dictionary[(int)nextCode].Value = (byte)current;
+				dictionary[nextCode].Value = (byte)current;
 			}
 			nextCode += 1;
 			return nextCode;
@@ -306,19 +306,19 @@ namespace App.Imaging.Tiff
 		/// </summary>
 		private static short FindEntry(short prefix, short current, LzwEntry[] dictionary)
 		{
-			short entry = dictionary[(int)prefix].FirstChild;
+			short entry = dictionary[prefix].FirstChild;
 			if (entry < 0)
 			{
 				return -1;
 			}
 			short previous;
-			while (dictionary[(int)entry].Value != (byte)current)
+			while (dictionary[entry].Value != (byte)current)
 			{
 				previous = entry;
-				entry = dictionary[(int)entry].NextSibling;
+				entry = dictionary[entry].NextSibling;
 				if (entry < 0)
 				{
-					return (short)(-(short)previous);
+					return (short)(-previous);
 				}
 			}
 			return entry;
