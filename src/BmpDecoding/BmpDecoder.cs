@@ -15,7 +15,7 @@ namespace BmpDecoding
 		{
 			// A negative height in the info header means rows are stored top-down rather than the
 			// usual bottom-up order.
-			bool startdown = false;
+			bool topDown = false;
 			reader.Seek(0L);
 			ImageInfo fileInfo = new ImageInfo();
 			fileInfo.Signature = reader.ReadSignature();
@@ -23,102 +23,102 @@ namespace BmpDecoding
 			fileInfo.Reserved1 = reader.ReadUInt16(false);
 			fileInfo.Reserved2 = reader.ReadUInt16(false);
 			fileInfo.PixelOffset = reader.ReadUInt32(false);
-			BmpCodec.BmpImage bmpfileheader = new BmpCodec.BmpImage();
-			bmpfileheader.Header = new BmpCodec.BmpHeader();
-			bmpfileheader.Header.HeaderSize = reader.ReadUInt32(false);
-			int bmpheaderLen = (int)bmpfileheader.Header.HeaderSize;
+			BmpCodec.BmpImage image = new BmpCodec.BmpImage();
+			image.Header = new BmpCodec.BmpHeader();
+			image.Header.HeaderSize = reader.ReadUInt32(false);
+			int bmpheaderLen = (int)image.Header.HeaderSize;
 			// A 12-byte header is the old core layout with 16-bit fields; it is widened into the
 			// 40-byte form so later code sees one shape.
-			if (bmpfileheader.Header.HeaderSize == 12)
+			if (image.Header.HeaderSize == 12)
 			{
-				bmpfileheader.Header.Width = reader.ReadUInt16(false);
-				bmpfileheader.Header.Height = reader.ReadUInt16(false);
-				bmpfileheader.Header.Planes = reader.ReadUInt16(false);
-				bmpfileheader.Header.BitsPerPixel = reader.ReadUInt16(false);
-				bmpfileheader.Header.HeaderSize = 40u;
-				bmpfileheader.Header.Compression = 0u;
+				image.Header.Width = reader.ReadUInt16(false);
+				image.Header.Height = reader.ReadUInt16(false);
+				image.Header.Planes = reader.ReadUInt16(false);
+				image.Header.BitsPerPixel = reader.ReadUInt16(false);
+				image.Header.HeaderSize = 40u;
+				image.Header.Compression = 0u;
 				// Image size is derived as padded row size times height, since the core header
 				// carries no size field.
-				bmpfileheader.Header.ImageSize = (uint)(BmpCodec.BmpMath.GetRowSize((int)bmpfileheader.Header.Width, bmpfileheader.Header.BitsPerPixel) * bmpfileheader.Header.Height);
-				bmpfileheader.Header.XPixelsPerMeter = 0u;
-				bmpfileheader.Header.YPixelsPerMeter = 0u;
-				bmpfileheader.Header.ColorsUsed = 0u;
-				bmpfileheader.Header.ColorsImportant = 0u;
+				image.Header.ImageSize = (uint)(BmpCodec.BmpMath.GetRowSize((int)image.Header.Width, image.Header.BitsPerPixel) * image.Header.Height);
+				image.Header.XPixelsPerMeter = 0u;
+				image.Header.YPixelsPerMeter = 0u;
+				image.Header.ColorsUsed = 0u;
+				image.Header.ColorsImportant = 0u;
 			}
 			else
 			{
-				bmpfileheader.Header.Width = reader.ReadUInt32(false);
+				image.Header.Width = reader.ReadUInt32(false);
 				int height = reader.ReadInt32(false);
 				if (height < 0)
 				{
-					bmpfileheader.Header.Height = (uint)(-height);
-					startdown = true;
+					image.Header.Height = (uint)(-height);
+					topDown = true;
 				}
 				else
 				{
-					bmpfileheader.Header.Height = (uint)height;
+					image.Header.Height = (uint)height;
 				}
-				bmpfileheader.Header.Planes = reader.ReadUInt16(false);
-				bmpfileheader.Header.BitsPerPixel = reader.ReadUInt16(false);
-				bmpfileheader.Header.Compression = reader.ReadUInt32(false);
-				bmpfileheader.Header.ImageSize = reader.ReadUInt32(false);
-				bmpfileheader.Header.XPixelsPerMeter = reader.ReadUInt32(false);
-				bmpfileheader.Header.YPixelsPerMeter = reader.ReadUInt32(false);
-				bmpfileheader.Header.ColorsUsed = reader.ReadUInt32(false);
-				bmpfileheader.Header.ColorsImportant = reader.ReadUInt32(false);
+				image.Header.Planes = reader.ReadUInt16(false);
+				image.Header.BitsPerPixel = reader.ReadUInt16(false);
+				image.Header.Compression = reader.ReadUInt32(false);
+				image.Header.ImageSize = reader.ReadUInt32(false);
+				image.Header.XPixelsPerMeter = reader.ReadUInt32(false);
+				image.Header.YPixelsPerMeter = reader.ReadUInt32(false);
+				image.Header.ColorsUsed = reader.ReadUInt32(false);
+				image.Header.ColorsImportant = reader.ReadUInt32(false);
 			}
 			// Checked before any allocation so a bogus width or bit depth cannot size the row
 			// buffer.
-			if (!BmpDecoder.HasValidDimensions(bmpfileheader.Header))
+			if (!BmpDecoder.HasValidDimensions(image.Header))
 			{
 				return -1;
 			}
 			// The palette starts right after the 14-byte file header plus the declared info header
 			// length, whatever that length was.
 			reader.Seek(14 + bmpheaderLen);
-			if (bmpfileheader.Header.BitsPerPixel <= 8)
+			if (image.Header.BitsPerPixel <= 8)
 			{
 				// Depths up to 8 get 2^bits entries, e.g. 8 bits gives 256 and 1 bit gives 2.
-				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[1 << bmpfileheader.Header.BitsPerPixel];
-				for (int i = 0; i < bmpfileheader.ColorTable.Length; i++)
+				image.ColorTable = new BmpCodec.ColorEntry[1 << image.Header.BitsPerPixel];
+				for (int i = 0; i < image.ColorTable.Length; i++)
 				{
-					bmpfileheader.ColorTable[i] = new BmpCodec.ColorEntry();
+					image.ColorTable[i] = new BmpCodec.ColorEntry();
 				}
 				// Core-format palette entries are three bytes; the others carry a fourth byte.
 				if (bmpheaderLen == 12)
 				{
-					for (int j = 0; j < bmpfileheader.ColorTable.Length; j++)
+					for (int j = 0; j < image.ColorTable.Length; j++)
 					{
-						bmpfileheader.ColorTable[j].Blue = reader.ReadByte();
-						bmpfileheader.ColorTable[j].Green = reader.ReadByte();
-						bmpfileheader.ColorTable[j].Red = reader.ReadByte();
+						image.ColorTable[j].Blue = reader.ReadByte();
+						image.ColorTable[j].Green = reader.ReadByte();
+						image.ColorTable[j].Red = reader.ReadByte();
 					}
 				}
 				else
 				{
-					for (int k = 0; k < bmpfileheader.ColorTable.Length; k++)
+					for (int k = 0; k < image.ColorTable.Length; k++)
 					{
-						bmpfileheader.ColorTable[k].Blue = reader.ReadByte();
-						bmpfileheader.ColorTable[k].Green = reader.ReadByte();
-						bmpfileheader.ColorTable[k].Red = reader.ReadByte();
-						bmpfileheader.ColorTable[k].Reserved = reader.ReadByte();
+						image.ColorTable[k].Blue = reader.ReadByte();
+						image.ColorTable[k].Green = reader.ReadByte();
+						image.ColorTable[k].Red = reader.ReadByte();
+						image.ColorTable[k].Reserved = reader.ReadByte();
 					}
 				}
 			}
-			else if (bmpfileheader.Header.BitsPerPixel == 16)
+			else if (image.Header.BitsPerPixel == 16)
 			{
-				bmpfileheader.ColorTable = new BmpCodec.ColorEntry[256];
-				for (int l = 0; l < bmpfileheader.ColorTable.Length; l++)
+				image.ColorTable = new BmpCodec.ColorEntry[256];
+				for (int l = 0; l < image.ColorTable.Length; l++)
 				{
-					bmpfileheader.ColorTable[l] = new BmpCodec.ColorEntry();
+					image.ColorTable[l] = new BmpCodec.ColorEntry();
 				}
-				BmpCodec.BmpMath.Fill16BitColorTable(bmpfileheader);
+				BmpCodec.BmpMath.Fill16BitColorTable(image);
 			}
 			// Jumps to the pixel-data offset from the file header, skipping any gap after the
 			// palette.
 			reader.Seek(fileInfo.PixelOffset);
-			writer.SetImage(bmpfileheader);
-			BmpDecoder.ReadRows(bmpfileheader, reader, writer, startdown);
+			writer.SetImage(image);
+			BmpDecoder.ReadRows(image, reader, writer, topDown);
 			return 0;
 		}
 

@@ -118,26 +118,26 @@ namespace Rss14Decoding
 			{
 				this.Compute();
 			}
-			ArrayList arrayList = new ArrayList();
+			ArrayList candidates = new ArrayList();
 			long minimum = this.maxCount / 1024L;
 			if (this.HasCountsBetween(this.mean, 128, minimum))
 			{
-				arrayList.Add(this.mean);
+				candidates.Add(this.mean);
 			}
 			for (int i = 1; i < 8; i++)
 			{
 				if (this.HasCountsBetween(128 + i * 16, 128 + (i - 1) * 16, minimum))
 				{
-					arrayList.Add(128 + i * 16);
+					candidates.Add(128 + i * 16);
 				}
 				if (this.HasCountsBetween(128 - i * 16, 128 - (i - 1) * 16, minimum))
 				{
-					arrayList.Add(128 - i * 16);
+					candidates.Add(128 - i * 16);
 				}
 			}
-			int[] thresholds = new int[arrayList.Count];
+			int[] thresholds = new int[candidates.Count];
 			int index = 0;
-			foreach (object current in arrayList)
+			foreach (object current in candidates)
 			{
 				thresholds[index++] = (int)current;
 			}
